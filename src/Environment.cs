@@ -85,6 +85,7 @@ public class Environment : MonoBehaviour
         Player newPl = plGo.GetComponent<Player>();
         players[plInd] = newPl;
         newPl.init(startCell, plInd, this);
+        newPl.transform.parent = this.transform;
         newPl.start();
     }
 

@@ -351,7 +351,7 @@ public class GameEngine : MonoBehaviour
 
     public void setPlaceScore(int pl, int scr)
     {
-        playersStats.setTotalScore(pl, scr);
+        playersStats.setPlaceScore(pl, scr);
         GameUI.self.MakeRainbow(pl);
     }
 

@@ -1,0 +1,7 @@
+/// <summary>
+/// Indexes ChildItem.defines.
+/// </summary>
+public enum ChildState
+{
+    IDLE, JEDZENIE
+}

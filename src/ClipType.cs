@@ -1,0 +1,4 @@
+public enum ClipType
+{
+    MUSIC, PLAYER_JUMP, PLAYER_EFFECT
+}

@@ -1,0 +1,4 @@
+public enum GameState
+{
+    MAIN_SCREEN, COUNT_DOWN, GAMEPLAY, SCORE_TABLE, GAME_OVER
+}

@@ -1,0 +1,4 @@
+public enum MusicType
+{
+    DEFAULT, LEVEL_1, END
+}

@@ -1,0 +1,4 @@
+public enum SpecialType
+{
+    FREEZER, MINE, FLAG, SCANER
+}
