@@ -59,7 +59,7 @@ public static class Scene
         env.envSounds.jump = new AudioClip("jump");
 
         LevelData level = go.AddComponent<LevelData>();
-        level.datas = new[] { 0, 1, 2, 4 }.Zip(new[] { 2f, 2f, 4f, 2f }, (type, factor) => new ValData { type = type, factor = factor }).ToArray();
+        level.datas = new[] { 0, 1, 2, 4 }.Zip(new[] { 1f, 2f, 6f, 1f }, (type, factor) => new ValData { type = type, factor = factor }).ToArray();
         env.levelsData = go.AddComponent<LevelsData>();
         env.levelsData.levels = new[] { level };
         return go;
