@@ -9,7 +9,7 @@ public static class MazeGenerator
     public static int[,] GenerateMaze(int width, int height, KeyValuePair<int, float>[] weights, int paths, int seed,
         MazeCutoutSide cutoutSide, int cutoutSize, int maxSteps)
     {
-        System.Random rnd = new System.Random(seed);
+        System.Random random = new System.Random(seed);
         int[,] maze = new int[width, height];
 
         float sum = 0;
@@ -21,7 +21,7 @@ public static class MazeGenerator
         {
             for (int y = 0; y < height; y++)
             {
-                float pick = (float)rnd.NextDouble() * sum;
+                float pick = (float)random.NextDouble() * sum;
                 int a = 0;
                 while (a < weights.Length - 1 && pick >= weights[a].Value)
                 {
@@ -33,7 +33,7 @@ public static class MazeGenerator
         }
 
         for (int p = 0; p < paths; p++)
-            carvePath(maze, rnd, cutoutSize - 1, rnd.Next(height), maxSteps);
+            carvePath(maze, random, cutoutSize - 1, random.Next(height), maxSteps);
 
         return maze;
     }
@@ -42,14 +42,14 @@ public static class MazeGenerator
     /// A random walk forward, up or down to the middle cell of the last column. After maxSteps
     /// steps it goes straight on.
     /// </summary>
-    private static void carvePath(int[,] maze, System.Random rnd, int x, int y, int maxSteps)
+    private static void carvePath(int[,] maze, System.Random random, int x, int y, int maxSteps)
     {
         int lastX = maze.GetLength(0) - 1;
         int middle = maze.GetLength(1) / 2;
 
         for (int step = 0; x < lastX || y != middle; step++)
         {
-            int move = step < maxSteps ? rnd.Next(3) : 0;
+            int move = step < maxSteps ? random.Next(3) : 0;
 
             if (x == lastX)
                 y += y < middle ? 1 : -1;

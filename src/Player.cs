@@ -27,10 +27,10 @@ public class Player : MonoBehaviour
     protected int passedCells = 0;
     protected float lastJump;
 
-    public void init(Cell start, int index, Environment en)
+    public void init(Cell start, int index, Environment environment)
     {
         playerIndex = index;
-        env = en;
+        env = environment;
         currentCell = start;
         transform.position = start.playerPositions[index].position;
     }

@@ -9,12 +9,12 @@ public class PlayerScoresEntry
     public int coins;
     public int total;
 
-    public PlayerScoresEntry(int pl, int place, int dth, int cns, int tot)
+    public PlayerScoresEntry(int player, int placeScore, int deaths, int coins, int total)
     {
-        player = pl;
-        placeScore = place;
-        deaths = dth;
-        coins = cns;
-        total = tot;
+        this.player = player;
+        this.placeScore = placeScore;
+        this.deaths = deaths;
+        this.coins = coins;
+        this.total = total;
     }
 }
