@@ -11,12 +11,13 @@ using System.Collections.Generic;
 public class GameTests
 {
     protected GameObject scene;
-    protected string[] keys = { "adws1234", "fhtg5678", "jlik90uo", "bmynzxcv" };
+    protected string[] keys;
 
     public GameTests()
     {
         Engine.Reset();
         scene = Scene.load();
+        keys = scene.GetComponent<InputManager>().keys;
         Engine.Frame(0, null);
     }
 
