@@ -18,12 +18,10 @@ namespace Spine
     public class AnimationState
     {
         public string animation;
-        public bool loop;
 
         public void SetAnimation(int track, string name, bool loop)
         {
             animation = name;
-            this.loop = loop;
         }
     }
 }

@@ -109,10 +109,6 @@ namespace UnityEngine
             get { return gameObject.transform; }
         }
 
-        public T GetComponent<T>()
-        {
-            return gameObject.GetComponent<T>();
-        }
     }
 
     public class Transform : Component
