@@ -73,7 +73,7 @@ public static class Scene
         ItemedContent saw = content<ItemedContent>("Saw", 1);
         PilaItem pila = saw.gameObject.AddComponent<PilaItem>();
         pila.bold = blank("Bolt", saw.gameObject, true);
-        pila.initialPos = pila.bold.transform;
+        pila.initialPos = blank("BoltStart", saw.gameObject, true).transform;
         pila.destPos = blank("BoltEnd", saw.gameObject, true).transform;
         saw.items = new Item[] { pila };
 

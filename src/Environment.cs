@@ -210,7 +210,7 @@ public class Environment : MonoBehaviour
 
 	public void handleSpecial(int plk, SpecialType type)
     {
-        // Dead or frozen players cannot use power-ups. The coins were already taken by GameEngine.
+        // Dead or frozen players cannot use power-ups. GameEngine charges neither.
         if (players[plk].isAlive() && !players[plk].isFrozen())
         {
             if (type == SpecialType.FREEZER)

@@ -93,6 +93,7 @@ public class GameEngine : MonoBehaviour
         mainPanel.Dismiss();
 
         gameState = GameState.COUNT_DOWN;
+        currentRound = 0;
 
         musicSound.playMusic(MusicType.LEVEL_1);
         initStats();
@@ -165,9 +166,9 @@ public class GameEngine : MonoBehaviour
                 // keys.
                 int specialIndex = (int)key - 4;
 
-                // Finished players cannot buy anything. The price is checked before it is charged,
-                // so the balance cannot go negative here.
-                if (!playersStats.playerFinished(ik) &&  playersStats.canBuySpecial(ik, specials[specialIndex].price))
+                // Finished or frozen players cannot buy anything. The price is checked before it is
+                // charged, so the balance cannot go negative here.
+                if (!playersStats.playerFinished(ik) && !currentEnvironment.players[ik].isFrozen() &&  playersStats.canBuySpecial(ik, specials[specialIndex].price))
                 {
                     playersStats.decreaseCoins(ik, specials[specialIndex].price);
                     currentEnvironment.handleSpecial(ik, specials[specialIndex].specialType);

@@ -17,9 +17,9 @@ public class Mina : Item
 
     public bool shouldKill(Player pl)
     {
-        // The mine kills anyone once 0.3 seconds have passed since spawning. Before that, it kills
-        // only others, and only while not destroyed, which spares the one who placed it.
-        return Time.time - spawnTime > 0.3f || (pl != spawner && ! destroyed);
+        // The mine kills only while not destroyed: anyone once 0.3 seconds have passed since
+        // spawning, before that only others, which spares the one who placed it.
+        return ! destroyed && (Time.time - spawnTime > 0.3f || pl != spawner);
     }
 
     public override void consume(Player pl)

@@ -22,7 +22,8 @@ public class PilaItem : Item
 
     void OnEnable()
     {
-        // The bolt is hidden again each time the object is enabled.
+        // The bolt is hidden and put back at its start each time the object is enabled.
+        bold.transform.position = initialPos.position;
         bold.SetActive(false);
     }
 }

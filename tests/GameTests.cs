@@ -225,9 +225,10 @@ public class GameTests
         Program.play("d2");
         Cell mined = player(0).getCurrentCell();
 
-        Program.play(path(1, c => c == mined));
+        Program.play(path(1, c => c == mined) + "ad");
         Assert.Equal("1", GameUI.self.deathsTexts[1].text);
-        Assert.True(player(0).isAlive());
+        Assert.Equal("0", GameUI.self.deathsTexts[0].text);
+        Assert.Same(mined, player(0).getCurrentCell());
     }
 
     [Fact]
@@ -257,6 +258,10 @@ public class GameTests
         Assert.Equal("panels: GameOver", panels());
         Program.play("1");
         Assert.Equal("panels: Gameplay, Countdown", panels());
+        foreach (string line in new[] { "", "", "" })
+            Program.play(line);
+        finishRound();
+        Assert.Equal("1 / 3", GameUI.self.roundText.text);
     }
 
     [Fact]
