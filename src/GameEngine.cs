@@ -71,7 +71,7 @@ public class GameEngine : MonoBehaviour
 
         // An environment is built behind the main menu so it is already present when the first
         // game starts with startNewGame(false).
-        intEnv();
+        initEnv();
 	}
 
     public void playPlayerEffect()
@@ -100,7 +100,7 @@ public class GameEngine : MonoBehaviour
         initGUI();
         if (initE)
         {
-            intEnv();
+            initEnv();
         }
         
         currentEnvironment.start();
@@ -278,7 +278,7 @@ public class GameEngine : MonoBehaviour
         GameUI.self.GoFromSummaryToGameplayPanel();
 
         initGUI();
-        intEnv();
+        initEnv();
 
         gameState = GameState.COUNT_DOWN;
         GameUI.self.OpenCountdownPanel();
@@ -412,7 +412,7 @@ public class GameEngine : MonoBehaviour
         GameUI.self.SetPlayerDeaths(pl, playersStats.getDeaths(pl));
     }
 
-    protected void intEnv()
+    protected void initEnv()
     {
         // The old maze and its players are destroyed before the new one is built. Destroy is
         // deferred to the end of the frame.
