@@ -208,30 +208,30 @@ public class Environment : MonoBehaviour
         gameEngine.increaseCoins(playerId, val);
 	}
 
-	public void handleSpecial(int plk, SpecialType type)
+	public void handleSpecial(int player, SpecialType type)
     {
         // Dead or frozen players cannot use power-ups. GameEngine charges neither.
-        if (players[plk].isAlive() && !players[plk].isFrozen())
+        if (players[player].isAlive() && !players[player].isFrozen())
         {
             if (type == SpecialType.FREEZER)
             {
-                freezePlayers(plk);
+                freezePlayers(player);
             }
             else
             {
                 if (type == SpecialType.MINE)
                 {
-                    players[plk].spawnMine();
+                    players[player].spawnMine();
                 }
                 else
                 {
                     if (type == SpecialType.FLAG)
                     {
-                        players[plk].spawnFlag();
+                        players[player].spawnFlag();
                     }
                     else if (type == SpecialType.SCANER)
                     {
-                        players[plk].showScanner();
+                        players[player].showScanner();
                     }
                 }
             }
@@ -257,15 +257,15 @@ public class Environment : MonoBehaviour
     /// Finishers score in arrival order through finished, while donePlayers also counts those who
     /// left by dying.
     /// </summary>
-    public void handlePlayerFinished(int pla)
+    public void handlePlayerFinished(int player)
     {
-        gameEngine.setPlaceScore(pla, finishScores[finished]);
+        gameEngine.setPlaceScore(player, finishScores[finished]);
 
         donePlayers++;
 
         finished++;
 
-        gameEngine.setPlayerFinished(pla, true);
+        gameEngine.setPlayerFinished(player, true);
 
         if (donePlayers == players.Count)
         {

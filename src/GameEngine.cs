@@ -151,13 +151,13 @@ public class GameEngine : MonoBehaviour
         gameState = GameState.MAIN_SCREEN;
     }
 
-    protected void onKeyDown(int ik, MovementKey key)
+    protected void onKeyDown(int player, MovementKey key)
     {
         if (gameState == GameState.GAMEPLAY)
         {
             if (isMoveKey(key))
             {
-                currentEnvironment.handleInput(ik, mapKey(key));
+                currentEnvironment.handleInput(player, mapKey(key));
             }
             else
             {
@@ -168,19 +168,19 @@ public class GameEngine : MonoBehaviour
 
                 // Finished or frozen players cannot buy anything. The price is checked before it is
                 // charged, so the balance cannot go negative here.
-                if (!playersStats.playerFinished(ik) && !currentEnvironment.players[ik].isFrozen() &&  playersStats.canBuySpecial(ik, specials[specialIndex].price))
+                if (!playersStats.playerFinished(player) && !currentEnvironment.players[player].isFrozen() &&  playersStats.canBuySpecial(player, specials[specialIndex].price))
                 {
-                    playersStats.decreaseCoins(ik, specials[specialIndex].price);
-                    currentEnvironment.handleSpecial(ik, specials[specialIndex].specialType);
+                    playersStats.decreaseCoins(player, specials[specialIndex].price);
+                    currentEnvironment.handleSpecial(player, specials[specialIndex].specialType);
 
-                    GameUI.self.SetPlayerCurrency(ik, playersStats.getCoins(ik));
-                    GameUI.self.SetPlayerSpecialIconState(ik, specialIndex, true);
+                    GameUI.self.SetPlayerCurrency(player, playersStats.getCoins(player));
+                    GameUI.self.SetPlayerSpecialIconState(player, specialIndex, true);
 
                     GameUI.self.PlayPowerupPopAnimation(specialIndex);
 
                     // The icon highlight turns off after 1 second. Each purchase starts its own
                     // timer.
-                    StartCoroutine(scheduledHideSpecial(ik, specialIndex));
+                    StartCoroutine(scheduledHideSpecial(player, specialIndex));
                 }
             }
             return;
