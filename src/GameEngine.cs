@@ -164,7 +164,7 @@ public class GameEngine : MonoBehaviour
                 // Non-move keys are assumed to follow the four direction keys in the enum, so the
                 // fifth key maps to specials[0]. This needs at least as many specials as power-up
                 // keys.
-                int specialIndex = (int)key - 4;
+                int specialIndex = key - MovementKey.Special1;
 
                 // Finished or frozen players cannot buy anything. The price is checked before it is
                 // charged, so the balance cannot go negative here.

@@ -1,5 +1,6 @@
 /// <summary>
-/// The four power-up keys follow the directions: GameEngine takes key - 4 as the specials index.
+/// The four power-up keys follow the directions: GameEngine takes key - Special1 as the specials
+/// index.
 /// </summary>
 public enum MovementKey
 {
