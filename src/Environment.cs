@@ -97,9 +97,7 @@ public class Environment : MonoBehaviour
         {
             deathCells.Add(pl.getCurrentCell());
 
-            int score = pl.getPassedCellsNumber();
-
-            score = score / 3 + 1;
+            int score = pl.getPassedCellsNumber() / 3 + 1;
 
             Debug.Log("New money: " + score);
 

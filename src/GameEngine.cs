@@ -471,8 +471,5 @@ public class GameEngine : MonoBehaviour
                 currentEnvironment.handleInput(a, Direction.BOTTOM);
             }
         }
-
-
-        return;
     }
 }
