@@ -108,7 +108,6 @@ namespace UnityEngine
         {
             get { return gameObject.transform; }
         }
-
     }
 
     public class Transform : Component
